@@ -1,0 +1,36 @@
+using UnityEngine;
+
+public class AspectKeeper : MonoBehaviour {
+	public static		AspectKeeper	instance;
+	
+	public 			int 		nativeWidth = 768;
+	public 			int 		nativeHeight = 1024;
+	
+	void    Awake()
+	{
+		AdjustCameraAspect();
+		instance = this;
+	}
+	
+	/// <summary>
+	/// The long side is divided by the short side in either orientation. At 768x1024, k is 0 and
+	/// the size is 512. At 1080x1920, a is 1.777, k is 0.444, and the size is 512 + 170 = 682.
+	/// </summary>
+	public 		void	AdjustCameraAspect()
+	{
+		float width 		= Screen.height;
+		float height 		= Screen.width;
+		
+		if(height > width)
+		{
+			width = Screen.width;
+			height = Screen.height;
+		}
+
+		float a 			= width / height;
+		float k 			= a - (float)nativeHeight / (float)nativeWidth;			
+		int 	camSize   	= 512 + (int)(384f  * k);
+		
+		Camera.main.orthographicSize = camSize;
+	}
+}
