@@ -425,11 +425,11 @@ public class Tarakan : MonoBehaviour
     }
 
     /// <summary>
-    /// Only a living bug in IDLE or LOOK can be selected. This check also gates OnSelectChange.
+    /// Only a living bug in STAY or LOOK can be selected. This check also gates OnSelectChange.
     /// </summary>
     public bool CanSelected()
     {
-        return (!tarakanDead && (stuntController.GetState() == StuntController.STATE.IDLE ||
+        return (!tarakanDead && (stuntController.GetState() == StuntController.STATE.STAY ||
                                  stuntController.GetState() == StuntController.STATE.LOOK));
     }
 
@@ -437,7 +437,7 @@ public class Tarakan : MonoBehaviour
     {
         if (CanSelected())
         {
-            stuntController.SetState(selected ? StuntController.STATE.LOOK : StuntController.STATE.IDLE);
+            stuntController.SetState(selected ? StuntController.STATE.LOOK : StuntController.STATE.STAY);
         }
     }
 

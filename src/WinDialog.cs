@@ -48,14 +48,17 @@ public class WinDialog : CommonDialog
 		buttons.Add(playBtn);
         buttons.Add(replayBtn);
         buttons.Add(exitBtn);
+        buttons.Add(videoBtn);
 
 		playBtn.init();
         replayBtn.init();
         exitBtn.init();
+        videoBtn.init();
 
 		playBtn.onMouseClick = playClick;
         replayBtn.onMouseClick = replayClick;
         exitBtn.onMouseClick = exitClick;
+        videoBtn.onMouseClick = videoClick;
 		
 		SoundManager.GetInstance().PlayOneShot(SoundManager.GetInstance().victory);
     }

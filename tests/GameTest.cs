@@ -1,0 +1,39 @@
+using System;
+using System.IO;
+using System.Linq;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Each test starts from a fresh engine stand-in, empty prefs and a cleared profile.</summary>
+public abstract class GameTest
+{
+    static readonly string prefs = Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId, "PlayerPrefs.json");
+
+    protected Session game;
+
+    protected GameTest()
+    {
+        if (File.Exists(prefs)) File.Delete(prefs);
+    }
+
+    /// <summary>Starts the game at a scene (name or build index) and plays the commands.</summary>
+    protected Session Start(string scene = "0", bool debug = false, params string[] commands)
+    {
+        UnityEngine.EngineDriver.Reset(prefs);
+        Profile.ClearProfile();
+        game = new Session(scene, debug, prefs);
+        game.Play(commands);
+        return game;
+    }
+
+    /// <summary>The same machine started again (prefs kept), as the next run of the program.</summary>
+    protected Session Restart(string scene = "0")
+    {
+        game = new Session(scene, false, prefs);
+        return game;
+    }
+
+    protected bool Printed(string line) { return game.Output.Any(l => l == line); }
+    protected int Count(string line) { return game.Output.Count(l => l == line); }
+}
