@@ -27,6 +27,7 @@ public class Session
         if (index < 0) throw new ArgumentException("no scene " + scene);
         EngineDriver.LoadScene(index);
         EngineDriver.Step();
+        EngineDriver.Step();
     }
 
     public bool Quit { get { return EngineDriver.QuitRequested; } }
@@ -145,6 +146,10 @@ public class Session
                 if (s is exSpriteFont font) yield return "text " + g.name + " \"" + font.text + "\"" + at;
                 else if (s is exSprite sprite) yield return "sprite " + g.name + " " + sprite.frameName + at;
             }
+            SpriteRenderer r = g.GetComponent<SpriteRenderer>();
+            if (r != null && r.enabled && r.sprite != null) yield return "sprite " + g.name + " " + r.sprite.name + at;
+            UnityEngine.UI.Image image = g.GetComponent<UnityEngine.UI.Image>();
+            if (image != null && image.enabled && image.sprite != null) yield return "sprite " + g.name + " " + image.sprite.name + at;
         }
     }
 }

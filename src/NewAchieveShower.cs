@@ -84,6 +84,7 @@ public class NewAchieveShower : MonoBehaviour {
     /// </summary>
     void OnNewAchievement(Achievement ach)
     {
+        if (this == null) { AchievementManager.OnComplete -= OnNewAchievement; return; } // left by an unloaded level
         AchieveWindow achWnd = CreateAchieveWindow(ach);
         achWnd.transform.parent = Level.instance.gui.transform;
 

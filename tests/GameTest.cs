@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using Xunit;
@@ -27,7 +28,24 @@ public abstract class GameTest
         return game;
     }
 
-    /// <summary>The same machine started again (prefs kept), as the next run of the program.</summary>
+    /// <summary>The next run of the program: a new process on the same prefs, playing the commands; what it printed.</summary>
+    protected static string[] NextRun(string scene, params string[] commands)
+    {
+        ProcessStartInfo start = new ProcessStartInfo(Path.Combine(AppContext.BaseDirectory, "Host"), scene)
+        {
+            RedirectStandardInput = true,
+            RedirectStandardOutput = true
+        };
+        start.Environment["PLAYER_PREFS"] = prefs;
+        using Process p = Process.Start(start);
+        foreach (string c in commands) p.StandardInput.WriteLine(c);
+        p.StandardInput.WriteLine("quit");
+        string output = p.StandardOutput.ReadToEnd();
+        p.WaitForExit();
+        return output.Split('\n', StringSplitOptions.RemoveEmptyEntries);
+    }
+
+    /// <summary>The engine started again in this process (prefs kept; the scripts' static state is not reset).</summary>
     protected Session Restart(string scene = "0")
     {
         game = new Session(scene, false, prefs);

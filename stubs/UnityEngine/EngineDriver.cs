@@ -37,7 +37,11 @@ namespace UnityEngine
         /// <summary>A fresh engine: no objects, scenes, input, time, tweens or prefs.</summary>
         public static void Reset(string prefsPath)
         {
-            foreach (GameObject go in all.ToArray()) go.destroyed = true;
+            foreach (GameObject go in all.ToArray())
+            {
+                go.destroyed = true;
+                foreach (Component c in go.components) c.destroyed = true;
+            }
             all.Clear();
             destroyQueue.Clear();
             scenes.Clear();
@@ -221,20 +225,20 @@ namespace UnityEngine
         }
 
         // ----- the frame -----
-        /// <summary>One frame of 1/30 s: physics, mouse messages, Start, Update, coroutines, tweens,
+        /// <summary>One frame of 1/30 s: Start, physics, mouse messages, Update, coroutines, tweens,
         /// LateUpdate, OnGUI, then destroys and a requested scene load.</summary>
         public static void Step()
         {
             Time.Advance();
-            ForEachBehaviour(b => Send(b, "FixedUpdate"));
-            Physics.Simulate(Time.fixedDeltaTime);
-            if (Input.GetMouseButtonDown(0)) MouseDownOnCollider();
             ForEachBehaviour(b =>
             {
                 if (b.started) return;
                 b.started = true;
                 Send(b, "Start");
-            });
+            }, false);
+            ForEachBehaviour(b => Send(b, "FixedUpdate"));
+            Physics.Simulate(Time.fixedDeltaTime);
+            if (Input.GetMouseButtonDown(0)) MouseDownOnCollider();
             ForEachBehaviour(b => Send(b, "Update"));
             Coroutines.Step();
             try
@@ -263,13 +267,13 @@ namespace UnityEngine
             for (int i = 0; i < frames && !QuitRequested; i++) Step();
         }
 
-        static void ForEachBehaviour(Action<MonoBehaviour> action)
+        static void ForEachBehaviour(Action<MonoBehaviour> action, bool startedOnly = true)
         {
             foreach (GameObject go in Live())
             {
                 if (!go.activeInHierarchy) continue;
                 foreach (MonoBehaviour b in Behaviours(go))
-                    if (b.awoken && b.enabled && !b.destroyed && go.activeInHierarchy && !go.destroyed)
+                    if (b.awoken && b.enabled && !b.destroyed && go.activeInHierarchy && !go.destroyed && (b.started || !startedOnly))
                         action(b);
             }
         }

@@ -43,7 +43,8 @@ namespace UnityEngine
         public static void DontDestroyOnLoad(Object obj)
         {
             GameObject go = obj as GameObject ?? (obj as Component)?.gameObject;
-            if (go) go.transform.root.gameObject.keepOnLoad = true;
+            // Only a root (and so all under it) is kept; on a child it does nothing.
+            if (go && go.transform.parent == null) go.keepOnLoad = true;
         }
         public static Object Instantiate(Object original) { return Cloner.Instantiate(original, null, null); }
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
