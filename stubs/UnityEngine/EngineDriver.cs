@@ -39,6 +39,8 @@ namespace UnityEngine
         {
             foreach (GameObject go in all.ToArray())
             {
+                // A resource's prefab is an asset: static caches of the scripts (GamePrefs) keep it.
+                if (go.prefab && go.keepOnLoad) continue;
                 go.destroyed = true;
                 foreach (Component c in go.components) c.destroyed = true;
             }
