@@ -84,7 +84,12 @@ public class NewAchieveShower : MonoBehaviour {
     /// </summary>
     void OnNewAchievement(Achievement ach)
     {
-        if (this == null) { AchievementManager.OnComplete -= OnNewAchievement; return; } // left by an unloaded level
+        // The shower of an unloaded level is still subscribed to the static OnComplete.
+        if (this == null)
+        {
+            AchievementManager.OnComplete -= OnNewAchievement;
+            return;
+        }
         AchieveWindow achWnd = CreateAchieveWindow(ach);
         achWnd.transform.parent = Level.instance.gui.transform;
 
