@@ -47,9 +47,6 @@ namespace Holoville.HOTween
 
     public enum UpdateType
     {
-        Update,
-        LateUpdate,
-        FixedUpdate,
         TimeScaleIndependentUpdate
     }
 
@@ -204,14 +201,11 @@ namespace Holoville.HOTween
 
     public class SequenceParms
     {
-        internal UpdateType updateType = Holoville.HOTween.UpdateType.Update;
-
         /// <summary>
         /// Here every update type advances by the frame's Time.deltaTime.
         /// </summary>
         public SequenceParms UpdateType(UpdateType updateType)
         {
-            this.updateType = updateType;
             return this;
         }
     }

@@ -250,7 +250,6 @@ namespace Holoville.HOTween
         }
 
         readonly List<Item> items = new List<Item>();
-        readonly UpdateType updateType;
         float duration;
         float elapsed;
         // Bumped by Restart and Kill, so an update that a callback restarted or killed stops there.
@@ -262,7 +261,6 @@ namespace Holoville.HOTween
 
         public Sequence(SequenceParms parms)
         {
-            updateType = parms.updateType;
             paused = true;
             HOTween.Add(this);
         }

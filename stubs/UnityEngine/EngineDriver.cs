@@ -70,9 +70,7 @@ namespace UnityEngine
 
         // ----- scenes -----
         public static void AddScene(string name, Action build) { scenes.Add((name, build)); }
-        public static IList<string> SceneNames { get { return scenes.Select(s => s.name).ToList(); } }
         public static int SceneIndex(string name) { return scenes.FindIndex(s => s.name == name); }
-        public static string ActiveSceneName { get { return activeScene < 0 ? "" : scenes[activeScene].name; } }
 
         internal static void RequestLoad(int index)
         {
@@ -103,7 +101,6 @@ namespace UnityEngine
             }
             foreach (GameObject go in Live().Where(g => g.transform.parent == null)) Awaken(go);
         }
-        public static void LoadScene(string name) { LoadScene(SceneIndex(name)); }
 
         /// <summary>A prefab for a set-up: it and all under it stay inert until instantiated.</summary>
         public static GameObject Prefab(string name)
@@ -135,7 +132,6 @@ namespace UnityEngine
         internal static void Awaken(GameObject go)
         {
             if (building || cloning > 0 || go.inert || !go.activeInHierarchy) return;
-            go.awoken = true;
             foreach (MonoBehaviour b in Behaviours(go))
                 AwakenBehaviour(b);
             foreach (Transform child in go.transform.children.ToArray())

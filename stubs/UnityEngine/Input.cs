@@ -8,19 +8,13 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None, Backspace, Tab, Return, Escape, Space, Menu, Home,
-        A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        UpArrow, DownArrow, LeftArrow, RightArrow, Mouse0
+        Return, Escape, Space
     }
 
     public struct Touch
     {
-        public int fingerId;
         public Vector2 position;
-        public Vector2 deltaPosition;
         public TouchPhase phase;
-        public int tapCount;
     }
 
     public static class Input
@@ -29,7 +23,6 @@ namespace UnityEngine
         static bool held, down, up;
         static readonly List<Touch> touchList = new List<Touch>();
         static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
-        static Vector2 lastTouch;
 
         internal static void Reset()
         {
@@ -52,11 +45,9 @@ namespace UnityEngine
             touchList.Clear();
             if (phase.HasValue)
             {
-                Vector2 delta = phase == TouchPhase.Began ? Vector2.zero : screen - lastTouch;
-                touchList.Add(new Touch { position = screen, deltaPosition = delta, phase = phase.Value, tapCount = 1 });
+                touchList.Add(new Touch { position = screen, phase = phase.Value });
                 mouse = screen;
             }
-            lastTouch = screen;
         }
 
         internal static void FeedKey(KeyCode key) { keysDown.Add(key); }
@@ -74,7 +65,6 @@ namespace UnityEngine
                     continue;
                 }
                 t.phase = TouchPhase.Stationary;
-                t.deltaPosition = Vector2.zero;
                 touchList[i] = t;
             }
         }
@@ -85,13 +75,8 @@ namespace UnityEngine
         public static bool GetMouseButtonUp(int button) { return button == 0 && up; }
         public static int touchCount { get { return touchList.Count; } }
         public static Touch GetTouch(int i) { return touchList[i]; }
-        public static Touch[] touches { get { return touchList.ToArray(); } }
-        public static bool multiTouchEnabled { get; set; }
         public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { return false; }
-        public static bool GetKey(KeyCode key) { return keysDown.Contains(key); }
         public static bool anyKeyDown { get { return keysDown.Count > 0 || down; } }
-        public static bool anyKey { get { return keysDown.Count > 0 || held; } }
         public static void ResetInputAxes()
         {
             down = up = false;
@@ -103,11 +88,7 @@ namespace UnityEngine
     {
         public static float deltaTime { get; private set; }
         public static float time { get; private set; }
-        public static float unscaledDeltaTime { get { return deltaTime; } }
-        public static float unscaledTime { get { return time; } }
-        public static float realtimeSinceStartup { get { return time; } }
-        public static float timeSinceLevelLoad { get { return time; } }
-        public static float fixedDeltaTime { get { return 1f / 30f; } set { } }
+        public static float fixedDeltaTime { get { return 1f / 30f; } }
         public static float timeScale { get; set; } = 1;
         public static int frameCount { get; private set; }
 
@@ -129,14 +110,5 @@ namespace UnityEngine
     {
         public static int width = 768;
         public static int height = 1024;
-        public static float dpi { get { return 160; } }
-        public static int sleepTimeout;
-        public static bool fullScreen;
-    }
-
-    public static class SleepTimeout
-    {
-        public const int NeverSleep = -1;
-        public const int SystemSetting = -2;
     }
 }

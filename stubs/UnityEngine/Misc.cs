@@ -13,8 +13,6 @@ namespace UnityEngine
     {
         public bool orthographic = true;
         public float orthographicSize = 5;
-        public Color backgroundColor;
-        public float aspect { get { return (float)Screen.width / Screen.height; } }
         public static Camera main
         {
             get
@@ -37,17 +35,14 @@ namespace UnityEngine
     }
 
     public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
-    public enum RuntimePlatform { WindowsPlayer, OSXPlayer, LinuxPlayer, Android, IPhonePlayer, WindowsEditor, OSXEditor }
-    public enum SystemLanguage { English, Russian, German, French, Spanish, Unknown }
-    public enum LogType { Error, Assert, Warning, Log, Exception }
+    public enum SystemLanguage { English }
+    public enum LogType { Error, Warning, Log }
 
     public static class Application
     {
         public delegate void LogCallback(string condition, string stackTrace, LogType type);
         public static event LogCallback logMessageReceived;
         public static bool isPlaying { get { return true; } }
-        public static bool isEditor { get { return false; } }
-        public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
         public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
         public static NetworkReachability internetReachability { get { return NetworkReachability.NotReachable; } }
         /// <summary>The folder named by the environment variable STREAMING_ASSETS, else StreamingAssets beside the program.</summary>
@@ -55,9 +50,6 @@ namespace UnityEngine
         {
             get { return Environment.GetEnvironmentVariable("STREAMING_ASSETS") ?? Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); }
         }
-        public static string persistentDataPath { get { return Path.GetDirectoryName(PlayerPrefs.path); } }
-        public static int targetFrameRate;
-        public static string version { get { return "1.0"; } }
         public static void OpenURL(string url) { EngineDriver.Print("url " + url); }
         public static void Quit()
         {
@@ -77,14 +69,10 @@ namespace UnityEngine
             Application.Log(message + "", type);
         }
         public static void Log(object message) { Write("log: ", message, LogType.Log); }
-        public static void Log(object message, Object context) { Log(message); }
         public static void LogWarning(object message) { Write("warning: ", message, LogType.Warning); }
-        public static void LogWarning(object message, Object context) { LogWarning(message); }
         public static void LogError(object message) { Write("error: ", message, LogType.Error); }
         public static void LogError(object message, Object context) { LogError(message); }
         public static void LogException(Exception e) { EngineDriver.Exception(e); }
-        public static void DrawLine(Vector3 a, Vector3 b, Color color = default(Color), float duration = 0) { }
-        public static void DrawRay(Vector3 a, Vector3 dir, Color color = default(Color), float duration = 0) { }
     }
 
     /// <summary>Editor drawing: nothing to do outside the editor.</summary>
@@ -95,8 +83,6 @@ namespace UnityEngine
         public static void DrawRay(Vector3 from, Vector3 dir) { }
         public static void DrawWireSphere(Vector3 center, float radius) { }
         public static void DrawWireCube(Vector3 center, Vector3 size) { }
-        public static void DrawSphere(Vector3 center, float radius) { }
-        public static void DrawCube(Vector3 center, Vector3 size) { }
     }
 
     /// <summary>Kept in a JSON file: PLAYER_PREFS names it, else PlayerPrefs.json in the user's data folder.</summary>
@@ -131,27 +117,19 @@ namespace UnityEngine
             File.WriteAllText(path, JsonSerializer.Serialize(values));
         }
         public static void SetInt(string key, int value) { Set(key, value); }
-        public static void SetFloat(string key, float value) { Set(key, value); }
         public static void SetString(string key, string value) { Set(key, value); }
         public static int GetInt(string key, int def = 0)
         {
             return values.TryGetValue(key, out JsonElement e) && e.ValueKind == JsonValueKind.Number ? (int)e.GetDouble() : def;
         }
-        public static float GetFloat(string key, float def = 0)
-        {
-            return values.TryGetValue(key, out JsonElement e) && e.ValueKind == JsonValueKind.Number ? (float)e.GetDouble() : def;
-        }
         public static string GetString(string key, string def = "")
         {
             return values.TryGetValue(key, out JsonElement e) && e.ValueKind == JsonValueKind.String ? e.GetString() : def;
         }
-        public static bool HasKey(string key) { return values.ContainsKey(key); }
-        public static void DeleteKey(string key) { values.Remove(key); Save(); }
-        public static void DeleteAll() { values.Clear(); Save(); }
     }
 
     /// <summary>Loads from the Resources folder beside the program: NAME.png is a Texture2D, NAME.json a
-    /// ScriptableObject ({"class": ..., "fields": {...}}), NAME.txt a TextAsset.</summary>
+    /// ScriptableObject ({"class": ..., "fields": {...}}).</summary>
     public static class Resources
     {
         static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
@@ -175,16 +153,9 @@ namespace UnityEngine
             }
             else if (File.Exists(basePath + ".json"))
                 loaded = Asset.FromJson(File.ReadAllText(basePath + ".json"), Path.GetFileName(name));
-            else if (File.Exists(basePath + ".txt") && type.IsAssignableFrom(typeof(TextAsset)))
-                loaded = new TextAsset { name = Path.GetFileName(name), text = File.ReadAllText(basePath + ".txt") };
             if (loaded != null && type.IsInstanceOfType(loaded)) cache[name] = loaded;
             return type.IsInstanceOfType(loaded) ? loaded : null;
         }
-    }
-
-    public class TextAsset : Object
-    {
-        public string text;
     }
 
     /// <summary>Reads an asset written as JSON into the fields of the class it names.</summary>
@@ -262,7 +233,6 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public float volume = 1;
         public float pitch = 1;
         public bool loop;
         public bool mute;
@@ -283,13 +253,12 @@ namespace UnityEngine
             Sound(clip, mute);
         }
         public void Stop() { endsAt = -1; }
-        public void Pause() { endsAt = -1; }
         public void PlayOneShot(AudioClip c) { PlayOneShot(c, 1); }
         public void PlayOneShot(AudioClip c, float volumeScale) { Sound(c, mute); }
     }
 
     // ----- textures and renderers -----
-    public enum TextureFormat { RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+    public enum TextureFormat { RGBA32 = 4 }
 
     public class Texture : Object
     {
@@ -335,8 +304,6 @@ namespace UnityEngine
         {
             return pixels.Length == 0 ? Color.clear : pixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)];
         }
-        public void SetPixel(int x, int y, Color c) { pixels[y * width + x] = c; }
-        public void Apply() { }
     }
 
     /// <summary>Reads a local file at once; there is no network here.</summary>
@@ -345,27 +312,21 @@ namespace UnityEngine
         readonly byte[] data;
         public string error { get; private set; }
         public bool isDone { get { return true; } }
-        public string url { get; private set; }
         public WWW(string url)
         {
-            this.url = url;
             string file = url.StartsWith("file://") ? url.Substring(7) : url;
             if (File.Exists(file)) data = File.ReadAllBytes(file);
             else error = "404 Not Found: " + url;
         }
-        public byte[] bytes { get { return data; } }
-        public string text { get { return data == null ? "" : System.Text.Encoding.UTF8.GetString(data); } }
         public void LoadImageIntoTexture(Texture2D tex) { if (data != null) tex.LoadImage(data); }
         public void Dispose() { }
     }
 
     public class Sprite : Object
     {
-        public Texture2D texture;
-        public Rect rect;
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100)
         {
-            return new Sprite { texture = texture, rect = rect, name = texture ? texture.name : "" };
+            return new Sprite { name = texture ? texture.name : "" };
         }
     }
 
@@ -388,10 +349,8 @@ namespace UnityEngine
                 if (gameObject.inert) return sharedMaterial;
                 return own ?? (own = new Material { name = sharedMaterial.name, mainTexture = sharedMaterial.mainTexture, color = sharedMaterial.color });
             }
-            set { own = sharedMaterial = value; }
         }
         public bool enabled = true;
-        public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
     }
 
     public class MeshRenderer : Renderer { }
@@ -399,32 +358,26 @@ namespace UnityEngine
     public class SpriteRenderer : Renderer
     {
         public Sprite sprite;
-        public Color color = Color.white;
-        public bool flipX;
     }
 
     // ----- legacy animation and particles -----
     public class AnimationClip : Object
     {
         public float length = 1;
-        public AnimationClip() { }
         public AnimationClip(string name, float length) { this.name = name; this.length = length; }
     }
 
     public class AnimationState
     {
-        public string name;
         public float time;
         public float speed = 1;
         public float length;
-        public AnimationClip clip;
     }
 
     /// <summary>Plays its clip in a loop: only the state's time and speed are kept.</summary>
     public class Animation : Behaviour
     {
         public AnimationClip clip;
-        public bool playAutomatically = true;
         AnimationState state;
 
         public AnimationState this[string name]
@@ -432,22 +385,15 @@ namespace UnityEngine
             get
             {
                 if (clip == null || clip.name != name) return null;
-                return state ?? (state = new AnimationState { name = name, clip = clip, length = clip.length });
+                return state ?? (state = new AnimationState { length = clip.length });
             }
         }
-        public bool isPlaying { get { return clip != null && enabled && gameObject.activeInHierarchy; } }
-        public bool Play() { return clip != null; }
-        public void Stop() { }
     }
 
     /// <summary>Legacy particles: only whether it emits is kept (a renderer stand-in draws nothing).</summary>
     public class ParticleEmitter : Component
     {
         public bool emit = true;
-        public float minSize, maxSize;
-        public void Emit() { }
-        public void Emit(int count) { }
-        public void ClearParticles() { }
     }
 }
 
@@ -456,23 +402,16 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public int buildIndex;
-        public string name;
-        public bool IsValid() { return buildIndex >= 0; }
     }
-
-    public enum LoadSceneMode { Single, Additive }
 
     public static class SceneManager
     {
         public static Scene GetActiveScene()
         {
-            return new Scene { buildIndex = EngineDriver.activeScene, name = EngineDriver.ActiveSceneName };
+            return new Scene { buildIndex = EngineDriver.activeScene };
         }
-        public static int sceneCountInBuildSettings { get { return EngineDriver.SceneNames.Count; } }
         public static void LoadScene(int buildIndex) { EngineDriver.RequestLoad(buildIndex); }
         public static void LoadScene(string name) { EngineDriver.RequestLoad(EngineDriver.SceneIndex(name)); }
-        public static void LoadScene(int buildIndex, LoadSceneMode mode) { LoadScene(buildIndex); }
-        public static void LoadScene(string name, LoadSceneMode mode) { LoadScene(name); }
     }
 }
 

@@ -11,13 +11,8 @@ namespace UnityEngine
     {
         public Vector3 center, extents;
         public Bounds(Vector3 center, Vector3 size) { this.center = center; extents = size / 2; }
-        public Vector3 size { get { return extents * 2; } }
         public Vector3 min { get { return center - extents; } }
         public Vector3 max { get { return center + extents; } }
-        public bool Contains(Vector3 p)
-        {
-            return p.x >= min.x && p.x <= max.x && p.y >= min.y && p.y <= max.y && p.z >= min.z && p.z <= max.z;
-        }
     }
 
     public class Rigidbody : Component
@@ -28,12 +23,10 @@ namespace UnityEngine
         public bool useGravity = true;
         public float mass = 1;
         public float drag;
-        public float angularDrag = 0.05f;
         public bool freezeRotation;
         internal Vector3 force;
 
-        public Vector3 position { get { return transform.position; } set { transform.position = value; } }
-        public void AddForce(Vector3 f) { AddForce(f, ForceMode.Force); }
+        public Vector3 position { get { return transform.position; } }
         public void AddForce(Vector3 f, ForceMode mode)
         {
             if (isKinematic) return;
@@ -45,10 +38,6 @@ namespace UnityEngine
                 default: velocity += f; break;
             }
         }
-        public void AddTorque(Vector3 t) { if (!isKinematic) angularVelocity += t / mass * Time.fixedDeltaTime; }
-        public void MovePosition(Vector3 p) { transform.position = p; }
-        public void Sleep() { velocity = angularVelocity = Vector3.zero; }
-        public void WakeUp() { }
     }
 
     public class Collider : Component
@@ -84,16 +73,12 @@ namespace UnityEngine
     public struct ContactPoint
     {
         public Vector3 point;
-        public Vector3 normal;
-        public Collider thisCollider, otherCollider;
     }
 
     public class Collision
     {
         public GameObject gameObject;
-        public Collider collider;
         public Rigidbody rigidbody;
-        public Transform transform { get { return gameObject.transform; } }
         public Vector3 relativeVelocity;
         public ContactPoint[] contacts;
     }
@@ -163,8 +148,8 @@ namespace UnityEngine
                     {
                         Vector3 point = new Vector3((Mathf.Max(ba.min.x, bb.min.x) + Mathf.Min(ba.max.x, bb.max.x)) / 2,
                                                     (Mathf.Max(ba.min.y, bb.min.y) + Mathf.Min(ba.max.y, bb.max.y)) / 2, 0);
-                        Send(a, ra, "OnCollisionEnter", Hit(b, rb, relative, point, -normal, a));
-                        Send(b, rb, "OnCollisionEnter", Hit(a, ra, -relative, point, normal, b));
+                        Send(a, ra, "OnCollisionEnter", Hit(b, rb, relative, point));
+                        Send(b, rb, "OnCollisionEnter", Hit(a, ra, -relative, point));
                     }
                 }
             touching = now;
@@ -189,13 +174,13 @@ namespace UnityEngine
             }
         }
 
-        static Collision Hit(Collider other, Rigidbody otherBody, Vector3 relative, Vector3 point, Vector3 normal, Collider self)
+        static Collision Hit(Collider other, Rigidbody otherBody, Vector3 relative, Vector3 point)
         {
             return new Collision
             {
-                gameObject = other.gameObject, collider = other, rigidbody = otherBody,
+                gameObject = other.gameObject, rigidbody = otherBody,
                 relativeVelocity = relative,
-                contacts = new[] { new ContactPoint { point = point, normal = normal, thisCollider = self, otherCollider = other } }
+                contacts = new[] { new ContactPoint { point = point } }
             };
         }
 
@@ -214,7 +199,5 @@ namespace UnityEngine
                 .Where(c => c.enabled && c.bounds.min.x <= p.x && p.x <= c.bounds.max.x && c.bounds.min.y <= p.y && p.y <= c.bounds.max.y)
                 .OrderBy(c => c.bounds.center.z).FirstOrDefault();
         }
-
-        public static bool Raycast(Vector3 origin, Vector3 direction, float distance = Mathf.Infinity) { return false; }
     }
 }

@@ -8,31 +8,19 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    public class YieldInstruction { }
-    public class Coroutine : YieldInstruction
+    public class Coroutine
     {
         internal MonoBehaviour owner;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
-        internal IEnumerator root;
-        internal string method;
         internal object wait;
         internal float resumeAt;
         internal int frame;
         internal bool done;
     }
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
-    }
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-        public object Current { get { return null; } }
-        public bool MoveNext() { return keepWaiting; }
-        public void Reset() { }
     }
 
     /// <summary>Finds and calls script messages by name, private ones too.</summary>
@@ -94,21 +82,13 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            Coroutine c = new Coroutine { owner = owner, root = routine };
+            Coroutine c = new Coroutine { owner = owner };
             c.stack.Push(routine);
             running.Add(c);
             Advance(c);
             return c;
         }
 
-        internal static void Stop(MonoBehaviour owner, object routine)
-        {
-            foreach (Coroutine c in running.Where(c => c.owner == owner && (c == routine || c.root == routine)).ToArray()) End(c);
-        }
-        internal static void StopByName(MonoBehaviour owner, string method)
-        {
-            foreach (Coroutine c in running.Where(c => c.owner == owner && c.root.GetType().Name.Contains("<" + method + ">")).ToArray()) End(c);
-        }
         internal static void StopAll(MonoBehaviour owner)
         {
             foreach (Coroutine c in running.Where(c => c.owner == owner).ToArray()) End(c);
@@ -147,7 +127,7 @@ namespace UnityEngine
                     continue;
                 }
                 object y = top.Current;
-                if (y is IEnumerator nested && !(y is CustomYieldInstruction))
+                if (y is IEnumerator nested)
                 {
                     c.stack.Push(nested);
                     continue;
@@ -166,7 +146,6 @@ namespace UnityEngine
             {
                 case WaitForSeconds _: return Time.time >= c.resumeAt;
                 case Coroutine other: return other.done;
-                case CustomYieldInstruction custom: return !custom.keepWaiting;
                 default: return true;
             }
         }

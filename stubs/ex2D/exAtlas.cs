@@ -6,10 +6,6 @@ public class exAtlas : ScriptableObject
 {
     public string[] frameNames = new string[0];
 
-    public exAtlas()
-    {
-    }
-
     public exAtlas(string name, params string[] frameNames)
     {
         this.name = name;

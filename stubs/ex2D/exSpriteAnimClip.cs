@@ -35,10 +35,6 @@ public class exSpriteAnimClip : ScriptableObject
     public List<FrameInfo> frameInfos = new List<FrameInfo>();
     public List<EventInfo> eventInfos = new List<EventInfo>();
 
-    public exSpriteAnimClip()
-    {
-    }
-
     public exSpriteAnimClip(string name, float length, bool loop = false)
     {
         this.name = name;

@@ -1,12 +1,10 @@
 // Stand-in for the ex2D sprite plug-in's exSpriteAnimState (outside code, not in this project): the
 // play position of the clip an exSpriteAnimation is playing.
-using UnityEngine;
 
 [System.Serializable]
 public class exSpriteAnimState
 {
     public exSpriteAnimClip clip;
-    public string name;
     /// <summary>
     /// Seconds since the clip started; may be set to jump (events skipped over are not sent).
     /// </summary>
@@ -19,6 +17,5 @@ public class exSpriteAnimState
     public exSpriteAnimState(exSpriteAnimClip clip)
     {
         this.clip = clip;
-        name = clip.name;
     }
 }
