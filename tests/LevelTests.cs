@@ -294,6 +294,8 @@ public class LevelTests : GameTest
         Assert.Equal(1, profile.getPlace(1));
         Assert.Equal(999, profile.scores[0]);
         Assert.Equal(5, profile.openLevel);
+        game.Do("click playBtn");
+        Assert.True(Printed("scene Level2"));
     }
 
     [Fact]

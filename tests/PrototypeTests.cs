@@ -121,8 +121,14 @@ public class PrototypeTests : GameTest
         Assert.Equal("enter press release exit", string.Join(" ", events));
         Assert.True(Shown("btn") && !Shown("over"));
 
-        // Pressed over it, released outside: no release.
-        game.Do("drag 0 300 0 0");
+        // Pressed over it (the pressed sprite), released outside: no release.
+        Vector2 on = new Vector2(384, 812), off = new Vector2(384, 512);
+        foreach ((Vector2 at, bool held) in new[] { (on, false), (on, true), (off, true), (off, false) })
+        {
+            EngineDriver.SetMouse(at, held);
+            EngineDriver.Step();
+            if (at == on && held) Assert.True(Shown("pressed") && !Shown("btn"));
+        }
         Assert.Equal("enter press release exit enter press", string.Join(" ", events));
         Assert.True(Shown("btn") && !Shown("pressed"));
 
