@@ -81,10 +81,10 @@ public class MenuTests : GameTest
     public void ALogoTextureInResourcesTakesThePlaceOfTheMenusOwn()
     {
         Assert.NotNull(GamePrefs.instance);
-        string folder = Resources.folder;
-        Resources.folder = Folder("logo.png");
+        string folder = EngineDriver.ResourcesFolder;
+        EngineDriver.ResourcesFolder = Folder("logo.png");
         try { Start("MainMenu", false, "wait 0.1"); }
-        finally { Resources.folder = folder; }
+        finally { EngineDriver.ResourcesFolder = folder; }
         Assert.Equal("logo", Session.Find("logo2").GetComponent<SpriteRenderer>().sprite.name);
     }
 

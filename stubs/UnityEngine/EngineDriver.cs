@@ -25,6 +25,8 @@ namespace UnityEngine
         public static readonly List<string> Errors = new List<string>();
         public static bool QuitRequested { get; internal set; }
         public static bool DebugBuild;
+        /// <summary>Where Resources.Load reads from: Resources beside the program.</summary>
+        public static string ResourcesFolder = System.IO.Path.Combine(AppContext.BaseDirectory, "Resources");
 
         public static void Print(string line) { Output?.Invoke(line); }
 

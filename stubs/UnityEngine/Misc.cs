@@ -133,7 +133,6 @@ namespace UnityEngine
     public static class Resources
     {
         static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
-        public static string folder = Path.Combine(AppContext.BaseDirectory, "Resources");
 
         internal static void Clear() { cache.Clear(); }
 
@@ -142,7 +141,7 @@ namespace UnityEngine
         public static Object Load(string name, Type type)
         {
             if (cache.TryGetValue(name, out Object found) && type.IsInstanceOfType(found)) return found;
-            string basePath = Path.Combine(folder, name);
+            string basePath = Path.Combine(EngineDriver.ResourcesFolder, name);
             Object loaded = null;
             if (File.Exists(basePath + ".png") && type.IsAssignableFrom(typeof(Texture2D)))
             {
