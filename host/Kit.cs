@@ -116,6 +116,22 @@ public static class Kit
         return s.gameObject.AddComponent<T>();
     }
 
+    /// <summary>The loading screen a scene shows in front of the camera while the next scene loads.</summary>
+    public static GameObject Loader()
+    {
+        GameObject loader = Prefab("loaderPrefab");
+        Sprite("loading", loader.transform, 0, 0, 768, 1024);
+        return loader;
+    }
+
+    /// <summary>A picture of text (a dialog's textImg) whose texture is swapped for the localized one of its name.</summary>
+    public static exSprite TextImage(string name, Transform parent)
+    {
+        exSprite s = Sprite(name, parent, 0, 80, 500, 200);
+        s.gameObject.AddComponent<MeshRenderer>().sharedMaterial.mainTexture = Tex(name);
+        return s;
+    }
+
     /// <summary>What every scene holds: the sound manager and the achievement manager (duplicates
     /// remove themselves).</summary>
     public static void Common()

@@ -40,7 +40,7 @@ public static partial class LevelSetup
         int[] places = PlaceScores(level);
         Kit.Add<Level>(Kit.Obj("Level"), l =>
         {
-            l.loaderPrefab = Loader();
+            l.loaderPrefab = Kit.Loader();
             l.arrow = arrow;
             l.gui = gui;
             l.levelScene = scene;
@@ -63,14 +63,6 @@ public static partial class LevelSetup
         GameObject reporter = Kit.Obj("Reporter");
         reporter.AddComponent<Reporter>();
         reporter.AddComponent<ReporterGUI>();
-    }
-
-    static GameObject Loader()
-    {
-        GameObject loader = Kit.Prefab("loader");
-        loader.transform.localPosition = new Vector3(0, 0, 1);
-        Kit.Sprite("loading", loader.transform, 0, 0, 768, 1024);
-        return loader;
     }
 
     static LevelScene Scene()

@@ -123,22 +123,14 @@ public static partial class LevelSetup
         // The video offer lies in front of the win dialog, the no-internet note in front of both.
         NotInetDialog inet = Dialog<NotInetDialog>("notInetDialog", 2, "notInetPanel");
         inet.closeBtn = Btn("closeBtn", inet, 0, -180);
-        inet.textImg = TextImage("notInetText", inet);
+        inet.textImg = Kit.TextImage("notInetText", inet.transform);
         VideoDialog video = Dialog<VideoDialog>("videoDialog", 5, "videoPanel");
         video.exitBtn = Btn("exitBtn", video, -100, -180);
         video.showBtn = Btn("showBtn", video, 100, -180);
-        video.textImg = TextImage("videoText", video);
+        video.textImg = Kit.TextImage("videoText", video.transform);
         video.notInetDialog = inet;
         d.videoDialog = video;
         return d;
-    }
-
-    /// <summary>A picture of text whose texture is swapped for the localized one of its name.</summary>
-    static exSprite TextImage(string name, Component dialog)
-    {
-        exSprite s = Kit.Sprite(name, dialog.transform, 0, 80, 500, 200);
-        Kit.Add<Renderer>(s.gameObject, r => r.material.mainTexture = Kit.Tex(name));
-        return s;
     }
 
     static ScoreFont ScorePopUp()

@@ -30,12 +30,11 @@ public static class MenuSetups
         menu.heroBtn = Kit.Button<SimpleButton>("heroBtn", null, -280, -420, 120, 120, atlas);
         menu.moreGamesBtn = Kit.Button<SimpleButton>("moreGamesBtn", null, 0, -420, 200, 120, atlas);
         menu.muteSoundBtn = Kit.Button<SimpleButton>("muteSoundBtn", null, 280, -420, 120, 120, atlas, "Sound");
-        menu.loaderPrefab = Loader();
+        menu.loaderPrefab = Kit.Loader();
 
         GameObject quit = Kit.Prefab("quitDialog");
         QuitDialog dialog = quit.AddComponent<QuitDialog>();
-        dialog.textImg = Kit.Sprite("textImg", quit.transform, 0, 60, 500, 120);
-        dialog.textImg.gameObject.AddComponent<MeshRenderer>().sharedMaterial.mainTexture = Kit.Tex("quitText");
+        dialog.textImg = Kit.TextImage("textImg", quit.transform);
         dialog.okBtn = Kit.Button<SimpleButton>("okBtn", quit.transform, 0, -100);
         dialog.closeBtn = Kit.Button<SimpleButton>("closeBtn", quit.transform, 260, 160, 80, 80);
         menu.quitDialog = dialog;
@@ -69,7 +68,7 @@ public static class MenuSetups
             comics.comics[i] = page;
         }
         comics.skip = Kit.Button<SimpleButton>("skip", null, 290, -460, 160, 80);
-        comics.loaderPrefab = Loader();
+        comics.loaderPrefab = Kit.Loader();
     }
 
     public static void SelectLevel()
@@ -79,7 +78,7 @@ public static class MenuSetups
         global::SelectLevel select = Kit.Obj("SelectLevel").AddComponent<global::SelectLevel>();
         select.music = Kit.Clip("selectLevelMusic", 120);
         select.twister = Twister(0, 0, 700);
-        select.loaderPrefab = Loader();
+        select.loaderPrefab = Kit.Loader();
         select.backBtn = Kit.Button<SimpleButton>("backBtn", null, -290, -430, 120, 100);
         select.backBtn.disableColor = new Color(1, 1, 1, 0.3f);
         select.nextBtn = Kit.Button<SimpleButton>("nextBtn", null, 290, -430, 120, 100);
@@ -98,14 +97,6 @@ public static class MenuSetups
             b.place3 = Kit.Sprite("place3", b.transform, 50, 50, 50, 50, "place3", levels);
             b.lockSprite = Kit.Sprite("lockSprite", b.transform, 0, 0, 80, 80, "lock", levels);
         }
-    }
-
-    /// <summary>The loading screen shown in front of the camera while the next scene loads.</summary>
-    static GameObject Loader()
-    {
-        GameObject loader = Kit.Prefab("loaderPrefab");
-        Kit.Sprite("loading", loader.transform, 0, 0, 768, 1024);
-        return loader;
     }
 
     /// <summary>The turning background swirl, behind everything.</summary>
