@@ -9,7 +9,7 @@ using Xunit;
 /// <summary>Each test starts from a fresh engine stand-in, empty prefs and a cleared profile.</summary>
 public abstract class GameTest
 {
-    static readonly string prefs = Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId, "PlayerPrefs.json");
+    protected static readonly string prefs = Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId, "PlayerPrefs.json");
 
     protected Session game;
 

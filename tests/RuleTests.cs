@@ -8,14 +8,12 @@ using Xunit;
 using OP = Achievement.Sequence.OPERATOR;
 
 /// <summary>A fresh engine with empty prefs, a cleared profile and no achievement manager.</summary>
-public abstract class RuleTest
+public abstract class RuleTest : GameTest
 {
-    protected static readonly string prefs = Path.Combine(Path.GetTempPath(), "rule-tests-" + Environment.ProcessId, "PlayerPrefs.json");
     protected readonly List<string> log = new List<string>();
 
     protected RuleTest()
     {
-        if (File.Exists(prefs)) File.Delete(prefs);
         EngineDriver.Reset(prefs);
         EngineDriver.Output = log.Add;
         Profile.ClearProfile();
