@@ -52,6 +52,9 @@ public abstract class GameTest
         return game;
     }
 
+    /// <summary>Whether a screen line (as look prints it) starts so.</summary>
+    protected static bool OnScreen(string start) { return Session.Screen().Any(l => l.StartsWith(start)); }
+
     protected bool Printed(string line) { return game.Output.Any(l => l == line); }
     protected int Count(string line) { return game.Output.Count(l => l == line); }
 }

@@ -20,11 +20,6 @@ public class LevelTests : GameTest
         game.Play(commands);
     }
 
-    static bool OnScreen(string line)
-    {
-        return Session.Screen().Any(l => l.StartsWith(line));
-    }
-
     /// <summary>Plays on for that long, keeping every screen line seen (with its position).</summary>
     List<string> Watch(float seconds)
     {

@@ -12,7 +12,7 @@ public class PrototypeTests : GameTest
     const string TiltUp = "drag 80 -460 80 -388";
 
     static Rigidbody Actor() { return Session.Find("actor").GetComponent<Rigidbody>(); }
-    static bool Shown(string name) { return Session.Screen().Any(l => l.StartsWith("sprite " + name + " ")); }
+    static bool Shown(string name) { return OnScreen("sprite " + name + " "); }
     string Score() { return Session.Find("scoreTxt").GetComponent<exSpriteFont>().text; }
 
     /// <summary>Steps frames until the actor's body is (or is no longer) kinematic.</summary>
