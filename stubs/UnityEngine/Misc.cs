@@ -89,7 +89,7 @@ namespace UnityEngine
     public static class PlayerPrefs
     {
         static Dictionary<string, JsonElement> values = new Dictionary<string, JsonElement>();
-        internal static string path = DefaultPath();
+        internal static string path;
 
         static string DefaultPath()
         {
@@ -111,7 +111,7 @@ namespace UnityEngine
             values[key] = JsonSerializer.SerializeToElement(value);
             Save();
         }
-        public static void Save()
+        static void Save()
         {
             Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(path)));
             File.WriteAllText(path, JsonSerializer.Serialize(values));
