@@ -168,7 +168,8 @@ public class AchieveState
 	
 	/// <summary>
 	/// Unlisted events never touch progress. A listed event out of order clears progress in strict
-	/// mode; lazy mode forgives a repeat of the last matched event.
+	/// mode; lazy mode forgives a repeat of the last matched event. A cleared sequence's first event
+	/// counts as its new start.
 	/// </summary>
 	bool CheckSeqLazy(Achieve.EVENT ev, Achievement.Sequence sequence, ref int data_bits, int event_index, bool is_strict)
 	{
@@ -195,6 +196,10 @@ public class AchieveState
 				if(prev_ev != ev) {
 					data_bits = 0;
 				}
+			}
+			if(data_bits == 0 && ev == sequence.events[0]) {
+				data_bits = 1;
+				return IsAllBitsOn(data_bits, sequence.events.Length);
 			}
 		}
 		return false;

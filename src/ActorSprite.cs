@@ -37,9 +37,9 @@ public class ActorSprite : CommonSprite
                     wasTopPos = true;
                     // Physics freezes during the flip, and velocities are saved so endRotationAnim
                     // can restore them.
-                    GetComponent<Rigidbody>().isKinematic = true;
                     saveVelocity = GetComponent<Rigidbody>().velocity;
                     saveAngularVelocity = GetComponent<Rigidbody>().angularVelocity;
+                    GetComponent<Rigidbody>().isKinematic = true;
                     animSprite.Play("rotation1");
                 }
                 downPosY = 0;

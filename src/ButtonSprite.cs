@@ -115,7 +115,7 @@ public class ButtonSprite : CommonSprite
             }
         }
         // Tint is reset even when the button is disabled, which clears the disabled tint too.
-        if (overColor != 0)
+        if (overColor != 0 || pressColor != 0)
         {
             sprite.color = new Color(1, 1, 1, 1);
         }
@@ -142,10 +142,12 @@ public class ButtonSprite : CommonSprite
     }
     public override void mouseUp()
     {
+        // A release that this button's own press did not start is no click.
+        bool pressed = wasPressed;
         // Offset is undone before the disabled check so it cannot stay applied.
         pressCorrect();
 
-        if (disabled)
+        if (disabled || !pressed)
         {
             return;
         }
@@ -191,7 +193,8 @@ public class ButtonSprite : CommonSprite
         changeSprite();
         if (disableColor != 0)
         {
-            sprite.color = new Color(disableColor, disableColor, disableColor, 1);
+            float c = disabled ? disableColor : 1;
+            sprite.color = new Color(c, c, c, 1);
         }
     }
 

@@ -156,7 +156,7 @@ public class FireArrow : MonoBehaviour
 
     void Fire()
     {
-        // No shot without a target or before any drag has set a strength.
+        // No shot without a target or before a drag has set this shot's strength.
         if (targetTarakan == null || curStrength == 0)
             return;
 
@@ -175,9 +175,10 @@ public class FireArrow : MonoBehaviour
         targetTarakan.OnFired(dist);
 
         // Clearing the target keeps the release from firing twice; SetTarget must be called again
-        // before the next shot.
+        // before the next shot, and a drag must set its strength.
         targetTarakan = null;
         updating = false;
+        curStrength = 0;
 
         Disable();
     }

@@ -13,6 +13,7 @@ public class PermsRequest : MonoBehaviour
         if (permOk)
         {
             SceneManager.LoadScene(SceneManager.GetActiveScene().buildIndex + 1);
+            enabled = false;
         }
     }
     void Update()

@@ -54,7 +54,7 @@ public class PookCounter : MonoBehaviour
 		bool pookAdded = counter > oldCounter || (counter==-1 && oldCounter!=-1);
 		oldCounter = counter;
 		icon.enabled = true;
-		number.enabled = counter > 0;
+		number.enabled = counter >= 0;
 		infinitySign.enabled = counter==-1;
 
 		// Running tweens are killed first so they do not fight over scale.

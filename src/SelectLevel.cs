@@ -53,9 +53,8 @@ public class SelectLevel : MonoBehaviour
     
         // 16 levels per page. For example, index 20 gives page 1.
         page = lastOpenLevel / 16;
-        // Index of the last page. For example, 40 levels gives round(39/16 + 0.5) - 1 = 3 - 1 = 2,
-        // so pages run from 0 to 2.
-        countPages = Mathf.RoundToInt((GamePrefs.instance.countLevels - 1) * 1f / 16 + 0.5f) - 1;
+        // Index of the last page. For example, 40 levels gives 39 / 16 = 2, so pages run from 0 to 2.
+        countPages = (GamePrefs.instance.countLevels - 1) / 16;
 
         updateNavigateBtns();
 

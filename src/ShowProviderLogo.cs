@@ -107,7 +107,7 @@ public class ShowProviderLogo : MonoBehaviour
         string file_path = file_name.Replace('\\', '/');
         // LoadImageIntoTexture replaces this initial size with the file's own dimensions.
         Texture2D texture = new Texture2D(Screen.width, Screen.height, TextureFormat.RGBA32, false);
-        WWW www = new WWW(file_path);
+        using WWW www = new WWW(file_path);
         while (!www.isDone) continue;
         if (!string.IsNullOrEmpty(www.error))
         {

@@ -171,11 +171,13 @@ public class SimpleButton: MonoBehaviour
     
     public void mouseUp()
     {
+        // A release that this button's own press did not start is no click.
+        bool pressed = wasPressed;
         // Runs before the disabled check for the same reason as in mouseExit.
         pressCorrect();
 
 
-        if (disabled)
+        if (disabled || !pressed)
         {
             return;
         }
@@ -190,8 +192,9 @@ public class SimpleButton: MonoBehaviour
             onMouseClickParam(this);
         }
 
-        // Runs after the callbacks, so it reads any normalFrameIndex that a callback has just set.
-        if (index != normalFrameIndex)
+        // Runs after the callbacks, so it reads any normalFrameIndex that a callback has just set,
+        // and keeps the disabled frame of a callback that disabled this button.
+        if (index != normalFrameIndex && !(disabled && index == disableIndex))
         {
             index = normalFrameIndex;
             changeSprite();

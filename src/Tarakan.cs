@@ -485,9 +485,9 @@ public class Tarakan : MonoBehaviour
     /// </summary>
     public void StopPhisic()
     {
-        GetComponent<Rigidbody>().isKinematic = true;
         saveVelocity = GetComponent<Rigidbody>().velocity;
         saveAngularVelocity = GetComponent<Rigidbody>().angularVelocity;
+        GetComponent<Rigidbody>().isKinematic = true;
     }
 
     public void StartPhisic()

@@ -84,12 +84,11 @@ public class WinDialog : CommonDialog
 			alpha += animatedSpeed * Time.deltaTime * direct;
 			if (alpha>1) {
 				direct = -1;
-				placeNum.setAlpha(alpha);
 			}
 			if (alpha<0) {				
 				direct = 1;
-				placeNum.setAlpha(alpha);
 			}						
+			placeNum.setAlpha(alpha);
 		}
     }
 

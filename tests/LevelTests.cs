@@ -92,6 +92,17 @@ public class LevelTests : GameTest
         game.Do("wait 1.5");
         float y = Camera.main.transform.position.y;
         Assert.True(y < cameraY - 100 && Mathf.Abs(y - bug.position.y) <= 300);
+
+        // A touch tap with no drag away from the next bug does not throw it.
+        Land();
+        Judge();
+        Assert.Equal("Bug_Green", L.selectedTarakan.name);
+        foreach (TouchPhase? phase in new TouchPhase?[] { TouchPhase.Began, TouchPhase.Ended, null })
+        {
+            EngineDriver.SetTouch(new Vector2(100, 100), phase);
+            EngineDriver.Step();
+        }
+        Assert.Null(L.firedTarakan);
     }
 
     [Fact]
@@ -467,5 +478,12 @@ public class LevelTests : GameTest
         trigger.SendMessage("OnCollisionEnter", hit);
         Assert.Null(Session.Find("gate"));
         Assert.Null(Session.Find("bridgePrize"));
+
+        // Shown again, the breaking block breaks again at the next hit.
+        holder.gameObject.SetActive(true);
+        Session.Find("breakBlock").SendMessage("OnCollisionEnter", hit);
+        game.Do("wait 1");
+        Assert.False(holder.gameObject.activeSelf);
+        Assert.Equal(2, Count("sound break"));
     }
 }

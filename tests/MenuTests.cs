@@ -91,7 +91,10 @@ public class MenuTests : GameTest
     [Fact]
     public void MenuMusicPlaysAndPlayShowsTheComicsToANewPlayer()
     {
-        Start("MainMenu", false, "click playBtn", "wait 0.1");
+        // A release over the button of a press that began elsewhere is no click.
+        Start("MainMenu", false, "drag 0 200 0 -50", "wait 0.1");
+        Assert.False(Printed("scene Comics"));
+        game.Play("click playBtn", "wait 0.1");
         Assert.Equal(1, Count("sound menuMusic"));
         Assert.True(Printed("scene Comics"));
     }
@@ -245,8 +248,21 @@ public class MenuTests : GameTest
         Assert.Equal("49", Page);
         game.Play("click backBtn");
         Assert.Equal("33", Page);
+
+        // The next button that its own click disables keeps its disabled frame.
+        SimpleButton next = Session.Find("nextBtn").GetComponent<SimpleButton>();
+        next.sprite.atlas = Kit.Atlas("nextBtnOff", "nextBtn", "nextOff");
+        next.disableIndex = 1;
+        game.Do("click nextBtn");
+        Assert.Equal("nextOff", Frame("nextBtn"));
         game.Play("key Escape", "wait 0.1");
         Assert.True(Printed("scene MainMenuPremium"));
+
+        // 33 levels take three pages.
+        GamePrefs.instance.countLevels = 33;
+        try { Start("SelectLevel", false, "swipe 0 450 100 450", "swipe 0 450 100 450"); }
+        finally { GamePrefs.instance.countLevels = 57; }
+        Assert.Equal("33", Page);
     }
 
     [Fact]

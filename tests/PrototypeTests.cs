@@ -33,6 +33,14 @@ public class PrototypeTests : GameTest
         game.Do("drag 80 -460 80 -360");
         Assert.Equal(60f, arrow.eulerAngles.z, 1);
 
+        // A press that leaves the leg keeps no tint; a release on it of a press begun elsewhere is no kick.
+        ButtonSprite noga = Session.Find("noga").GetComponent<ButtonSprite>();
+        noga.pressColor = 0.5f;
+        game.Do("drag 250 -460 400 -300");
+        Assert.Equal(Color.white, noga.sprite.color);
+        game.Do("drag 150 -460 250 -460");
+        Assert.Equal(0f, Actor().velocity.x);
+
         game.Do("click noga");
         Assert.Equal(200f, Actor().velocity.x, 1);
         Assert.InRange(Actor().velocity.y, 400 * Mathf.Sin(30 * Mathf.Deg2Rad) - 10, 400 * Mathf.Sin(30 * Mathf.Deg2Rad));

@@ -53,12 +53,14 @@ public class AchieveTests : RuleTest
 
     // ANY: a listed event wins. ALL_STRICT: each listed event, any order, a repeat counts once.
     // SEQ_LAZY: a repeat of the last matched event is forgiven, another out of order clears progress.
-    // SEQ_STRICT: a repeat clears too. Unlisted events never count nor clear.
+    // SEQ_STRICT: a repeat clears too. Unlisted events never count nor clear. The first event
+    // starts a cleared sequence anew.
     [Theory]
     [InlineData(OP.ANY, "XB", 1)]
     [InlineData(OP.ALL_STRICT, "CXACB", 4)]
     [InlineData(OP.SEQ_LAZY, "AABACABBXC", 9)]
     [InlineData(OP.SEQ_STRICT, "AXBBABXC", 7)]
+    [InlineData(OP.SEQ_STRICT, "ABABC", 4)]
     public void OperatorWinsOnItsSequence(OP op, string sends, int win)
     {
         AchieveState s = new AchieveState(Ach(Seq(op, "ABC")));
