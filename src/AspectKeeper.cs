@@ -28,7 +28,7 @@ public class AspectKeeper : MonoBehaviour {
 		}
 
 		float a 			= width / height;
-		float k 			= a - (float)nativeHeight / (float)nativeWidth;			
+		float k 			= a - (float)nativeHeight / nativeWidth;			
 		int 	camSize   	= 512 + (int)(384f  * k);
 		
 		Camera.main.orthographicSize = camSize;

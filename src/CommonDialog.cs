@@ -54,7 +54,7 @@ public class CommonDialog: MonoBehaviour {
 
 	public static CommonDialog ShowDialog(CommonDialog dialogType,DialogEvent closeDialog)
 	{
-		CommonDialog dialog = Instantiate(dialogType) as CommonDialog;
+		CommonDialog dialog = Instantiate(dialogType);
 		dialog.transform.parent = Camera.main.transform;
 		// Centers the dialog on the camera and keeps the prefab's own z.
 		dialog.transform.localPosition = new Vector3(0, 0, dialog.transform.position.z);

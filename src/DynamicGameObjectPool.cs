@@ -31,7 +31,7 @@ public class DynamicGameObjectPool
 		items = new List<GameObject>();
 		for(int i = 0; i < size; i++)
 		{
-			Return(GameObject.Instantiate(prefab) as GameObject);
+			Return(GameObject.Instantiate(prefab));
 		}
 	}
 	
@@ -50,7 +50,7 @@ public class DynamicGameObjectPool
 		} 
 		else 
 		{
-			item = GameObject.Instantiate(prefab) as GameObject;
+			item = GameObject.Instantiate(prefab);
 		}
 		
 		if(onRequestedItem != null) {

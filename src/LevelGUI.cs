@@ -67,7 +67,7 @@ public class LevelGUI : MonoBehaviour
         // Pool starts empty and grows on demand; pop-ups come back through OnEndShowScore.
         scoresPool = new DynamicComponentPool<ScoreFont>(addScorePrefab, 0);
 
-        jury = Instantiate(juryPrefab) as JuryGui;
+        jury = Instantiate(juryPrefab);
         jury.transform.parent = transform;
         // Remembered so each ShowJury starts from the same off-screen spot, even after an
         // interrupted run.
@@ -114,7 +114,7 @@ public class LevelGUI : MonoBehaviour
 
     void ShowNewPlaceFX(int placeNum)
     {
-        GameObject go = Instantiate(newPlaceFX) as GameObject;
+        GameObject go = Instantiate(newPlaceFX);
         go.transform.SetParent(place.transform, false);
     }
 
@@ -202,7 +202,7 @@ public class LevelGUI : MonoBehaviour
     /// </summary>
     public CommonDialog InitDialog(CommonDialog dialogPrefub)
     {
-        CommonDialog dlg = Instantiate(dialogPrefub) as CommonDialog;
+        CommonDialog dlg = Instantiate(dialogPrefub);
         dlg.transform.parent = Camera.main.transform;
         dlg.transform.localPosition = new Vector3(0, 0, 10);
         dlg.OnCloseEvent = CloseDialog;

@@ -24,7 +24,7 @@ public static class Loader
         if (loaderPrefab == null || Camera.main == null)
             return;
 
-        GameObject loader = GameObject.Instantiate(loaderPrefab) as GameObject;
+        GameObject loader = GameObject.Instantiate(loaderPrefab);
         loader.transform.parent = Camera.main.transform;
         // Centred on the camera at the prefab's own z, like CommonDialog.ShowDialog.
         loader.transform.localPosition = new Vector3(0, 0, loader.transform.position.z);

@@ -108,7 +108,7 @@ public class NewAchieveShower : MonoBehaviour {
     
     public AchieveWindow CreateAchieveWindow(Achievement ach)
     {
-        AchieveWindow achWnd = Instantiate(achieveWndPrefab) as AchieveWindow;
+        AchieveWindow achWnd = Instantiate(achieveWndPrefab);
         achWnd.Init(ach);
         return achWnd;
     }

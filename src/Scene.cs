@@ -57,9 +57,9 @@ public class Scene : MonoBehaviour
 		List<CommonSprite> buttons = Utils.fillButtons(this);
 		spriteManager = new SpriteManager(null, buttons);
 
-        noga.onMouseClick = new ButtonSprite.ObjectDelegate(nogaClick);
-        reload.onMouseClick = new ButtonSprite.ObjectDelegate(reloadClick);
-        strelka.onMouseEnter = new ButtonSprite.ObjectDelegate(strelkaEnter);
+        noga.onMouseClick = nogaClick;
+        reload.onMouseClick = reloadClick;
+        strelka.onMouseEnter = strelkaEnter;
 
         // Assumes at least one object is tagged Actor; with none, this index throws and Update has
         // no actor to check.

@@ -74,7 +74,7 @@ public class Tarakan : MonoBehaviour
 
         // Touch tests compare points taken relative to transform.position against this rect, so
         // ContainPos callers must pass relative positions too.
-        boundRect = (GameObject.Find(name + "/Sprite").GetComponent<exSprite>() as exPlane).boundingRect;
+        boundRect = GameObject.Find(name + "/Sprite").GetComponent<exSprite>().boundingRect;
 	}
 
     void CheckTouchSelect(bool isFired)
@@ -220,12 +220,12 @@ public class Tarakan : MonoBehaviour
         {
             if (dbgRelativeVector != null)
             {
-                DbgVector dbgVector = Instantiate(dbgRelativeVector, transform.position, Quaternion.identity) as DbgVector;
+                DbgVector dbgVector = Instantiate(dbgRelativeVector, transform.position, Quaternion.identity);
                 dbgVector.vector = collision.relativeVelocity;
             }
             if (dbgVelocityVector != null)
             {
-                DbgVector dbgVector = Instantiate(dbgVelocityVector, transform.position, Quaternion.identity) as DbgVector;
+                DbgVector dbgVector = Instantiate(dbgVelocityVector, transform.position, Quaternion.identity);
                 dbgVector.vector = GetComponent<Rigidbody>().velocity;
             }
         }
