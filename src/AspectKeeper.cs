@@ -3,8 +3,8 @@ using UnityEngine;
 public class AspectKeeper : MonoBehaviour {
 	public static		AspectKeeper	instance;
 	
-	public 			int 		nativeWidth = 768;
-	public 			int 		nativeHeight = 1024;
+	public 			int 		nativeWidth = GameConsts.SCREEN_WIDTH;
+	public 			int 		nativeHeight = GameConsts.SCREEN_HEIGHT;
 	
 	void    Awake()
 	{

@@ -103,7 +103,7 @@ public class CameraSlider : MonoBehaviour {
 
     void OnDrawGizmosSelected()
     {
-        float lineSize = 768;
+        float lineSize = GameConsts.SCREEN_WIDTH;
         Vector3 lineStart = transform.position;
         //граница, на которой начинает довольно быстро догонять объект
         Gizmos.color = Color.blue;

@@ -81,7 +81,7 @@ public class LevelButton : SimpleButton
     setDisabled(true);
     SoundManager.GetInstance().StopMusic();
     // The build index is levelNum + 3, e.g. level 1 loads scene 4.
-    Loader.LoadScene(selectLevel.loaderPrefab, levelNum + 4 - 1);
+    Loader.LoadScene(selectLevel.loaderPrefab, levelNum + GameConsts.LEVELS_START_INDEX - 1);
     System.GC.Collect();
   }
 }

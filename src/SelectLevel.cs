@@ -52,9 +52,9 @@ public class SelectLevel : MonoBehaviour
         }
     
         // 16 levels per page. For example, index 20 gives page 1.
-        page = lastOpenLevel / 16;
+        page = lastOpenLevel / GameConsts.COUNT_LEVELS_ON_PAGE;
         // Index of the last page. For example, 40 levels gives 39 / 16 = 2, so pages run from 0 to 2.
-        countPages = (GamePrefs.instance.countLevels - 1) / 16;
+        countPages = (GamePrefs.instance.countLevels - 1) / GameConsts.COUNT_LEVELS_ON_PAGE;
 
         updateNavigateBtns();
 
@@ -138,7 +138,7 @@ public class SelectLevel : MonoBehaviour
         nextBtn.setDisabled(page == countPages);
 
         // First level number on this page. Buttons past countLevels are hidden on the last page.
-        int level = page * 16 + 1;
+        int level = page * GameConsts.COUNT_LEVELS_ON_PAGE + 1;
         foreach (SimpleButton button in buttons)
         {
             if (button is LevelButton)

@@ -370,7 +370,7 @@ public class StuntController : MonoBehaviour
         lastCollVelocity = velocity;
 
         // Angle between velocity and straight up, in degrees: 0 rising, 90 sideways, 180 falling.
-        lastCollVertAngle = Mathf.Acos(lastCollVelocity.normalized.y) * 57.29578F;        
+        lastCollVertAngle = Mathf.Acos(lastCollVelocity.normalized.y) * Mathf.Rad2Deg;        
 	}
 
     /// <summary>
