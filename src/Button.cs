@@ -66,21 +66,21 @@ public class Button : MonoBehaviour {
 		
 		switch(state){
 		case STATE.NORMAL:
-			SwitchSpites(true, false, false, false);
+			SwitchSprites(true, false, false, false);
 			break;
 		case STATE.OVER:
-			SwitchSpites(false, true, false, false);
+			SwitchSprites(false, true, false, false);
 			break;
 		case STATE.PRESSED:
-			SwitchSpites(false, false, true, false);
+			SwitchSprites(false, false, true, false);
 			break;
 		case STATE.DISABLED:
-			SwitchSpites(false, false, false, true);
+			SwitchSprites(false, false, false, true);
 			break;
 		}
 	}
 	
-	void SwitchSpites(bool normal, bool over, bool pressed, bool disabled){
+	void SwitchSprites(bool normal, bool over, bool pressed, bool disabled){
 		if(normalSprite)
 			normalSprite.enabled =normal;
 		if(overSprite)

@@ -52,9 +52,9 @@ public class CameraSlider : MonoBehaviour {
             return;
 
         float targetY = target.position.y;
-        float enemyY = trans.position.y;
+        float cameraY = trans.position.y;
 
-        float dist = Mathf.Abs(enemyY - targetY);
+        float dist = Mathf.Abs(cameraY - targetY);
 
         // Speed grows with distance, so the camera closes far gaps fast and slows near the target,
         // but never below minSmoothSpeed.
@@ -62,21 +62,21 @@ public class CameraSlider : MonoBehaviour {
         speed *= dist;
 
         speed = Mathf.Max(minSmoothSpeed, speed);
-        Utils.SmoothTimeChange(ref enemyY, targetY, Time.deltaTime * speed);
+        Utils.SmoothTimeChange(ref cameraY, targetY, Time.deltaTime * speed);
 
         // Outside smooth mode the camera is snapped to within maxDelta of the target, so a fast
         // target cannot leave the view.
         if (!smoothMove && dist > maxDelta)
         {
-            enemyY = Mathf.Clamp(enemyY, targetY - maxDelta, targetY + maxDelta);
+            cameraY = Mathf.Clamp(cameraY, targetY - maxDelta, targetY + maxDelta);
         }
 
         // The bounds are applied last and win over the maxDelta clamp; if the level is shorter
         // than the view, minY is applied after maxY.
-        if (enemyY > maxY) enemyY = maxY;
-        if (enemyY < minY) enemyY = minY;
+        if (cameraY > maxY) cameraY = maxY;
+        if (cameraY < minY) cameraY = minY;
 
-        trans.position = new Vector3(trans.position.x, enemyY, trans.position.z);
+        trans.position = new Vector3(trans.position.x, cameraY, trans.position.z);
     }
 
     /// <summary>
@@ -86,9 +86,9 @@ public class CameraSlider : MonoBehaviour {
     public bool IsEndMove()
     {
         float targetY = target.position.y;
-        float enemyY = trans.position.y;
+        float cameraY = trans.position.y;
 
-        float delta = targetY - enemyY;
+        float delta = targetY - cameraY;
         if (Mathf.Abs(delta) < minStopDelta)
             return true;
 
@@ -98,7 +98,7 @@ public class CameraSlider : MonoBehaviour {
             return true;
         }
 
-        return delta > 0 ? enemyY == maxY : enemyY == minY;
+        return delta > 0 ? cameraY == maxY : cameraY == minY;
     }
 
     void OnDrawGizmosSelected()

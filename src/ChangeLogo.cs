@@ -7,7 +7,7 @@ using System.IO;
 public class ChangeLogo : MonoBehaviour
 {
   public SpriteRenderer LogoSpr;
-  Texture2D _tempTexture2d;
+  Texture2D _logoTexture;
   public Texture2D _tempTexture3d;
   Sprite _tempSprite;
   byte numOfType;
@@ -16,12 +16,12 @@ public class ChangeLogo : MonoBehaviour
   {
     // A "logo" texture in Resources takes precedence; otherwise the texture assigned in the
     // inspector is used.
-    _tempTexture2d = Resources.Load<Texture2D>("logo");
-    if (_tempTexture2d != null)
+    _logoTexture = Resources.Load<Texture2D>("logo");
+    if (_logoTexture != null)
     {
-      Rect rect = new Rect(0, 0, _tempTexture2d.width, _tempTexture2d.height);
+      Rect rect = new Rect(0, 0, _logoTexture.width, _logoTexture.height);
       // The pivot is centred and pixels-per-unit is 1, so one texture pixel spans one world unit.
-      LogoSpr.sprite = Sprite.Create(_tempTexture2d, rect, new Vector2(0.5f, 0.5f), 1);
+      LogoSpr.sprite = Sprite.Create(_logoTexture, rect, new Vector2(0.5f, 0.5f), 1);
     }
     else
     {

@@ -14,7 +14,7 @@ public class JuryGui : MonoBehaviour
 	public float showTime = 1f;
 	public float hideTime = 1f;
 
-	public void ClearScrores()
+	public void ClearScores()
 	{
 		score1.text = string.Empty;
 		score2.text = string.Empty;

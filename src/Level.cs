@@ -160,7 +160,7 @@ public class Level : MonoBehaviour
     public void AddScore(int score, Vector3 pos)
     {
         stats.scores += score;
-        gui.ShowAddAscore(pos, score);
+        gui.ShowAddScore(pos, score);
         gui.Refresh();
     }
 

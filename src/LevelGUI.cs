@@ -200,9 +200,9 @@ public class LevelGUI : MonoBehaviour
     /// Parents the dialog to the main camera 10 units in front, pauses level input and stops the
     /// flying bug's physics; CloseDialog undoes both.
     /// </summary>
-    public CommonDialog InitDialog(CommonDialog dialogPrefub)
+    public CommonDialog InitDialog(CommonDialog dialogPrefab)
     {
-        CommonDialog dlg = Instantiate(dialogPrefub);
+        CommonDialog dlg = Instantiate(dialogPrefab);
         dlg.transform.parent = Camera.main.transform;
         dlg.transform.localPosition = new Vector3(0, 0, 10);
         dlg.OnCloseEvent = CloseDialog;
@@ -226,15 +226,15 @@ public class LevelGUI : MonoBehaviour
         }
     }
 
-    public void ShowAddAscore(Vector3 pos, int score)
+    public void ShowAddScore(Vector3 pos, int score)
     {
         // Forces a fixed depth so the pop-up draws at the same layer wherever it was spawned.
         pos.z = showScoreZ;
-        ScoreFont addAscore = scoresPool.Request();
-        addAscore.gameObject.SetActive(true);
-        addAscore.transform.position = pos;
-        addAscore.font.text = "+" + score.ToString();
-        addAscore.StartEffect();
+        ScoreFont addScore = scoresPool.Request();
+        addScore.gameObject.SetActive(true);
+        addScore.transform.position = pos;
+        addScore.font.text = "+" + score.ToString();
+        addScore.StartEffect();
     }
 
     public void OnEndShowScore(ScoreFont score)
@@ -254,7 +254,7 @@ public class LevelGUI : MonoBehaviour
         juryShowed = true;
         Level.instance.arrow.stopFire = true;
 
-        jury.ClearScrores();
+        jury.ClearScores();
 
         Rect topFloor = scene.floorSprite.GetWorldRect();
         float topY = topFloor.yMin;

@@ -120,8 +120,8 @@ public class MainMenu : MonoBehaviour
 
     // twisterRotateSpeed is in radians per second. The default 0.5 turns about 28.6 degrees per
     // second.
-    float rotateSpeed = twisterRotateSpeed * Time.deltaTime * Mathf.Rad2Deg;
-    twister.transform.Rotate(Vector3.forward, rotateSpeed, Space.Self);
+    float angle = twisterRotateSpeed * Time.deltaTime * Mathf.Rad2Deg;
+    twister.transform.Rotate(Vector3.forward, angle, Space.Self);
   }
 
   void playClick()

@@ -75,16 +75,16 @@ public class Profile
     /// </summary>
     public int GetScores()
     {
-        int i = 0;
+        int sum = 0;
         if (scores != null)
         {
             for (int j = 0; j < scores.Length; ++j)
             {
-                i += scores[j];
+                sum += scores[j];
             }
         }
 
-        return i;
+        return sum;
     }
 
     public void SetScore(int levelNum, int score)

@@ -118,13 +118,13 @@ public class Scene : MonoBehaviour
     private void reloadClick()
     {
         // respawn
-        foreach (ActorSprite sprite in actors)
+        foreach (ActorSprite actor in actors)
         {
             // Only actors are reset; blocks keep whatever positions they have reached.
-            sprite.sprite.transform.position = sprite.initPos;
-            sprite.sprite.transform.rotation = Quaternion.Euler(0, 0, 0);
-            sprite.sprite.GetComponent<Rigidbody>().velocity = new Vector3();
-            sprite.sprite.GetComponent<Rigidbody>().angularVelocity = new Vector3();
+            actor.sprite.transform.position = actor.initPos;
+            actor.sprite.transform.rotation = Quaternion.Euler(0, 0, 0);
+            actor.sprite.GetComponent<Rigidbody>().velocity = new Vector3();
+            actor.sprite.GetComponent<Rigidbody>().angularVelocity = new Vector3();
         }
         // recover prizes
         foreach (PrizeSprite prize in prizes)

@@ -15,7 +15,7 @@ public class SpriteManager
 	private TYPE type;
 	private CommonSprite oldButton;
 	private CommonSprite oldSprite;
-	private SpriteComparator taskComparator = new SpriteComparator();
+	private SpriteComparator spriteComparator = new SpriteComparator();
 	
 	public SpriteManager(List<CommonSprite> sprites, List<CommonSprite> buttons)
 	{
@@ -137,7 +137,7 @@ public class SpriteManager
 				crossed.Add(s);
 			}
 		}
-		if (crossed != null)crossed.Sort(taskComparator);
+		if (crossed != null)crossed.Sort(spriteComparator);
 		return crossed;
 	}
 	

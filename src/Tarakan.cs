@@ -55,7 +55,7 @@ public class Tarakan : MonoBehaviour
     int		clickCounter = 0;
     int		pookCounter = 0;
 
-    float	flyTime = 0.0f;
+    float	fireTime = 0.0f;
 
     float   maxSpeed = 0.0f;
     bool	checkMaxSpeed	= false;
@@ -110,7 +110,7 @@ public class Tarakan : MonoBehaviour
 	Vector3		oldPos;
     int			lastMoveZeroCount = 0;
     bool		isFired	= false;
-    bool		isInfinitGotted = false;
+    bool		isInfinityPookGot = false;
 
     void Update()
     {
@@ -131,18 +131,18 @@ public class Tarakan : MonoBehaviour
             // than this from fireStartPos, e.g. at 5 units.
             if (distToOnGravitation != 0.0f)
             {
-                float lenght = (fireStartPos - transform.position).magnitude;
-                if (lenght > distToOnGravitation)
+                float length = (fireStartPos - transform.position).magnitude;
+                if (length > distToOnGravitation)
                     SetGravityOn();
             }
 
             // This runs once per frame, so "stuck" counts frames, not seconds.
             CheckStuck();
         }
-		else if (isInfinityPook && !isInfinitGotted && Level.instance.IsAllowSelect())
+		else if (isInfinityPook && !isInfinityPookGot && Level.instance.IsAllowSelect())
 		{
-            isInfinitGotted = true;
-			StartCoroutine(GetInfinytPook());
+            isInfinityPookGot = true;
+			StartCoroutine(GetInfinityPook());
 		}
 
         CheckTouchSelect(isFired);
@@ -155,7 +155,7 @@ public class Tarakan : MonoBehaviour
 		}
     }
 
-    IEnumerator GetInfinytPook()
+    IEnumerator GetInfinityPook()
     {	
         // Opening the gate here lets this sound bypass the throttle.
         canPlaySound = true;
@@ -350,8 +350,8 @@ public class Tarakan : MonoBehaviour
         }
         else
         {
-            float pookMultiplyer = (len < GamePrefs.instance.maxSpeedToPookImpulse) ? 1.0f : 0.02f;
-            float pookForce = GamePrefs.instance.pookForce * pookMultiplyer;
+            float pookMultiplier = (len < GamePrefs.instance.maxSpeedToPookImpulse) ? 1.0f : 0.02f;
+            float pookForce = GamePrefs.instance.pookForce * pookMultiplier;
             Vector3 force = Vector3.up * pookForce;
             GetComponent<Rigidbody>().AddForce(force, ForceMode.VelocityChange);
         }
@@ -459,7 +459,7 @@ public class Tarakan : MonoBehaviour
 
         SwitchTracer(true);
 		
-		flyTime			= Time.time;
+		fireTime			= Time.time;
 		
 		isFired = true;
     }
@@ -598,10 +598,10 @@ public class Tarakan : MonoBehaviour
 		AchievementManager.Send(Achieve.EVENT.GRAND_METEORISM, pookCounter);
 		
 		// Whole seconds since OnFired, truncated.
-		int flyTimeF	= (int)(Time.time - flyTime);
-		AchievementManager.Send(Achieve.EVENT.DELTOPLAN, flyTimeF);
-		AchievementManager.Send(Achieve.EVENT.PLANE, flyTimeF);
-		AchievementManager.Send(Achieve.EVENT.ROCKET, flyTimeF);
+		int flySeconds	= (int)(Time.time - fireTime);
+		AchievementManager.Send(Achieve.EVENT.DELTOPLAN, flySeconds);
+		AchievementManager.Send(Achieve.EVENT.PLANE, flySeconds);
+		AchievementManager.Send(Achieve.EVENT.ROCKET, flySeconds);
 		
 		AchievementManager.Send(Achieve.EVENT.SUPERSONIC, (int)maxSpeed);
 		AchievementManager.Send(Achieve.EVENT.SUPERLIGHT, (int)maxSpeed);
