@@ -22,9 +22,8 @@ public class Credits : MonoBehaviour
 
 		titres.gameObject.transform.position = new Vector3(0.0f, -Camera.main.transform.position.y - startY, -10);
 
-		Vector2 titresFinalPos = new Vector2(0, shift);
 		// Relative tween: moves the text up by shift units from its start.
-		TweenParms tp_titres = new TweenParms().Prop("localPosition", (Vector3)titresFinalPos, true).Ease(moveType).OnComplete(Close);
+		TweenParms tp_titres = new TweenParms().Prop("localPosition", new Vector3(0, shift), true).Ease(moveType).OnComplete(Close);
 		HOTween.To(titres.transform, titresTime, tp_titres);
 	}
 

@@ -93,8 +93,7 @@ public class FailDialog : CommonDialog
     score1.text = Level.instance.place1Score + "";
     score2.text = Level.instance.place2Score + "";
     score3.text = Level.instance.place3Score + "";
-    int scoreValue = Level.instance.stats.scores;
-    scoreGamer.text = scoreValue + "";
+    scoreGamer.text = Level.instance.stats.scores + "";
   }
 
 }

@@ -79,8 +79,7 @@ public class LevelGUI : MonoBehaviour
         blocks = new Block[golist.Length];
         for (int i = 0; i < golist.Length; i++)
         {
-            var block = golist[i].GetComponent<Block>();
-            blocks[i] = block;
+            blocks[i] = golist[i].GetComponent<Block>();
         }
         
         Refresh();

@@ -28,7 +28,6 @@ public class LevelScene : MonoBehaviour
         float topY = foneTop.yMax;
         float bottomY = floorTop.yMin;
 
-        float cameraHeight = topY;
         float screenHeight = Camera.main.orthographicSize * 2;
         float foneHeight = foneTop.yMax - floorTop.yMin;
         
@@ -53,7 +52,7 @@ public class LevelScene : MonoBehaviour
         // Bounds use the pre-resize top edge, so the camera range ignores any added background
         // height.
         gameCamera.minHeight = bottomY;
-        gameCamera.maxHeight = cameraHeight;
+        gameCamera.maxHeight = topY;
 
         gameCamera.Init();
     }

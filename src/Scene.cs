@@ -71,7 +71,7 @@ public class Scene : MonoBehaviour
 		Vector3 mousePos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 		// Hover, press and release callbacks for every button fire from inside this call each
 		// frame.
-		bool rectProcess = spriteManager.buttonsRectProcess (mousePos);
+		spriteManager.buttonsRectProcess (mousePos);
 
         // --- strelka drag ---
         if (strelkaDrag)

@@ -91,7 +91,7 @@ public class StuntController : MonoBehaviour
 		{
 			exSpriteAnimClip clip = spriteAnimation.animations[ i ];
 			if(clip.name.IndexOf(subName) != -1)
-                list.Add(clip); ;
+                list.Add(clip);
 		}
         if(list.Count == 0)
         {
@@ -107,7 +107,7 @@ public class StuntController : MonoBehaviour
         {
             exSpriteAnimClip clip = spriteAnimation.animations[i];
             if (clip.name.IndexOf(subName) != -1)
-                return clip; ;
+                return clip;
         }
         Debug.LogError("Not found Animation " + subName, gameObject);
 

@@ -542,7 +542,7 @@ public class Tarakan : MonoBehaviour
     /// crushTime, then OnDead. Example: from y 25 the bug goes to 15, then 0. From y 4 it reaches 0
     /// in the first tween.
     /// </summary>
-    System.Collections.IEnumerator CrushState()
+    IEnumerator CrushState()
     {
         canPlaySound = true;
         PlaySound(GamePrefs.instance.crushSound, false);
