@@ -18,16 +18,16 @@ public class AspectKeeper : MonoBehaviour {
 	/// </summary>
 	public 		void	AdjustCameraAspect()
 	{
-		float width 		= Screen.height;
-		float height 		= Screen.width;
+		float longSide 		= Screen.height;
+		float shortSide 	= Screen.width;
 		
-		if(height > width)
+		if(shortSide > longSide)
 		{
-			width = Screen.width;
-			height = Screen.height;
+			longSide = Screen.width;
+			shortSide = Screen.height;
 		}
 
-		float a 			= width / height;
+		float a 			= longSide / shortSide;
 		float k 			= a - (float)nativeHeight / nativeWidth;			
 		int 	camSize   	= 512 + (int)(384f  * k);
 		
